@@ -51,7 +51,7 @@ namespace Ataxx
 
             // Wylosuj ustawienie blokad
             if (ustawienieBlokow == 1)
-                ustawienieBlokow = 2 + (new Random()).Next( AtaxxSilnik.iloscUstawienBlokow - 1);
+                ustawienieBlokow = 2 + (new Random()).Next( AtaxxSilnik.iloscUstawienBlokow - 2);
 
             // Ewentualnie ustaw blokady
             switch (ustawienieBlokow)

@@ -54,11 +54,15 @@ namespace Ataxx.Testy
 		}
 
 		[Fact]
-		public void NowaGra_UstawienieLosoweToJednoZUstawien2Do13()
+		public void NowaGra_UstawienieLosoweToJednoZUstawien2Do12()
 		{
-			string plansza = Plansza(new AtaxxSilnikAI(7, 7, 1));
-			Assert.Contains(plansza, new[] { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13 }
-				.Select(u => Plansza(new AtaxxSilnik(7, 7, u))));
+			string[] ustawienia = Enumerable.Range(2, 11).Select(u => Plansza(new AtaxxSilnik(7, 7, u))).ToArray();
+			// Na .NET Framework new Random() bierze ziarno z zegara, więc losowania dzieli milisekunda.
+			for (int i = 0; i < 200; i++)
+			{
+				Assert.Contains(Plansza(new AtaxxSilnikAI(7, 7, 1)), ustawienia);
+				System.Threading.Thread.Sleep(1);
+			}
 		}
 
 		[Fact]
