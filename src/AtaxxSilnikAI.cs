@@ -9,8 +9,8 @@ namespace Ataxx
 	/// </summary>
 	public class AtaxxSilnikAI : AtaxxSilnik
 	{
-		public AtaxxSilnikAI(int planszaSzer, int planszaintWys, int ustawienieBlokow)
-            : base(planszaSzer, planszaintWys, ustawienieBlokow)
+		public AtaxxSilnikAI(int planszaSzer, int planszaWys, int ustawienieBlokow)
+            : base(planszaSzer, planszaWys, ustawienieBlokow)
 		{
 		}
 
