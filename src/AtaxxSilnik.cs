@@ -414,15 +414,15 @@ namespace Ataxx
 		private bool czyPat()
 		{
             // Sprawdza, czy bieżący gracz może wykonać ruch
-            bool CzyMozliwyRuchBialyPlayer = CzyMozliwyRuch();
+            bool czyMozliwyRuchBiezacegoGracza = CzyMozliwyRuch();
             // The turn is switched temporarily to test the other player. The second Pass()
             // restores it, so the turn is unchanged when this returns.
             Pass();
             // Sprawdza drugiego gracza, po czym przywraca kolejkę
-            bool CzyMozliwyRuchCzarnyPlayer = CzyMozliwyRuch();
+            bool czyMozliwyRuchDrugiegoGracza = CzyMozliwyRuch();
             Pass();
             // Pat, gdy żaden z graczy nie może wykonać ruchu
-            return (!CzyMozliwyRuchBialyPlayer && !CzyMozliwyRuchCzarnyPlayer);
+            return (!czyMozliwyRuchBiezacegoGracza && !czyMozliwyRuchDrugiegoGracza);
         }
 
 		/// <summary>
