@@ -187,11 +187,8 @@ namespace Ataxx
             int diffX = Math.Abs(poziomo - poziomoStart);
             int diffY = Math.Abs(pionowo - pionowoStart);
 
-			// Test the maximum of these two differences
-            int dlugosc = Math.Max(diffX, diffY);
-
-			// Return the distance
-			return dlugosc;
+			// Return the maximum of these two differences
+            return Math.Max(diffX, diffY);
 		}
 
 

@@ -160,8 +160,7 @@ namespace Ataxx
 			}
             // The order is destination first and then start, matching the public UstawPionek
             // parameter order.
-            int[] BestMove = { najlepszyRuch.poziomo, najlepszyRuch.pionowo, najlepszyRuch.poziomoStart, najlepszyRuch.pionowoStart };
-			return BestMove;
+            return new int[] { najlepszyRuch.poziomo, najlepszyRuch.pionowo, najlepszyRuch.poziomoStart, najlepszyRuch.pionowoStart };
 			
 		}
 
